@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using Xunit;
@@ -50,6 +51,7 @@ public class SiteTests
         {
             if (c.Name != "ASP.NET_SessionId") other.Cookies.Add(c);
         }
+        Assert.NotEqual(0, other.Cookies.Count);
         other.Open(Page + "?RptFlag=7&Mode=2");
         Assert.Contains("/stubs/Login.aspx?ReturnUrl=", other.Url);
     }
@@ -75,7 +77,7 @@ public class SiteTests
     {
         Browser b = SignedIn("?RptFlag=7&Mode=2");
         b.Post("TBEDate", y + "/12/31");
-        System.Collections.Generic.List<string[]> rows = Browser.Sheet(b.Post("BtnPrint", "列印"));
+        List<string[]> rows = Browser.Sheet(b.Post("BtnPrint", "列印"));
         Assert.Equal("範例市政府" + y + "年度1月至12月底獎補助明細表", rows[0][0]);
         Assert.Equal("受補助單位", rows[1][6]);
         Assert.Equal(new[] { "A001", "A002", "A004" }, rows.Skip(2).Select(r => r[1]));
@@ -99,7 +101,7 @@ public class SiteTests
     {
         Browser b = SignedIn("?RptFlag=6&Mode=2");
         b.Post("TBEDate", y + "/12/31");
-        System.Collections.Generic.List<string[]> rows = Browser.Sheet(b.Post("BtnPrint", "列印"));
+        List<string[]> rows = Browser.Sheet(b.Post("BtnPrint", "列印"));
         Assert.Equal("範例市政府" + y + "年度1月至12月底委託辦理明細表", rows[0][0]);
         Assert.Equal("受委辦單位", rows[1][6]);
         Assert.Equal(new[] { "A003", "A005" }, rows.Skip(2).Select(r => r[1]));
