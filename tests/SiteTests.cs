@@ -19,6 +19,18 @@ public class SiteTests
         return Browser.Sheet(res).Skip(2).Select(r => r[1]).ToArray();
     }
 
+    // 登入後把結束日期設為年底並列印:標題、受款單位欄名與各筆編號
+    private static List<string[]> PrintYear(string query, string strName, string strHeading, out Browser b, params string[] wordNums)
+    {
+        b = SignedIn(query);
+        b.Post("TBEDate", y + "/12/31");
+        List<string[]> rows = Browser.Sheet(b.Post("BtnPrint", "列印"));
+        Assert.Equal("範例市政府" + y + "年度1月至12月底" + strName + "明細表", rows[0][0]);
+        Assert.Equal(strHeading, rows[1][6]);
+        Assert.Equal(wordNums, rows.Skip(2).Select(r => r[1]));
+        return rows;
+    }
+
     [Fact]
     public void OpenSignedIn_SetsDefaultsAndListsByModeAndReport()
     {
@@ -75,12 +87,8 @@ public class SiteTests
     [Fact]
     public void PrintGrants_GivesTitledListingNarrowedByFilters()
     {
-        Browser b = SignedIn("?RptFlag=7&Mode=2");
-        b.Post("TBEDate", y + "/12/31");
-        List<string[]> rows = Browser.Sheet(b.Post("BtnPrint", "列印"));
-        Assert.Equal("範例市政府" + y + "年度1月至12月底獎補助明細表", rows[0][0]);
-        Assert.Equal("受補助單位", rows[1][6]);
-        Assert.Equal(new[] { "A001", "A002", "A004" }, rows.Skip(2).Select(r => r[1]));
+        Browser b;
+        List<string[]> rows = PrintYear("?RptFlag=7&Mode=2", "獎補助", "受補助單位", out b, "A001", "A002", "A004");
         Assert.Equal("100000", rows[2][7]);
 
         Assert.Equal(new[] { "A001" }, WordNums(b.Post("DDLOul", y + ":0401", "BtnPrint", "列印")));
@@ -99,12 +107,8 @@ public class SiteTests
     [Fact]
     public void PrintCommissions_GivesListingOf0251()
     {
-        Browser b = SignedIn("?RptFlag=6&Mode=2");
-        b.Post("TBEDate", y + "/12/31");
-        List<string[]> rows = Browser.Sheet(b.Post("BtnPrint", "列印"));
-        Assert.Equal("範例市政府" + y + "年度1月至12月底委託辦理明細表", rows[0][0]);
-        Assert.Equal("受委辦單位", rows[1][6]);
-        Assert.Equal(new[] { "A003", "A005" }, rows.Skip(2).Select(r => r[1]));
+        Browser b;
+        PrintYear("?RptFlag=6&Mode=2", "委託辦理", "受委辦單位", out b, "A003", "A005");
         Assert.Equal(new[] { "A003" }, WordNums(b.Post("TBEDate", y + "/4/1", "BtnPrint", "列印")));
     }
 
