@@ -20,8 +20,9 @@ namespace MyDBTools
         // 建立命令;參數依序為名稱、值
         public static DbCommand GetCommand(string strSQL, params object[] arrParams)
         {
-            DbCommand cmd = Factory.CreateCommand();
-            cmd.Connection = Factory.CreateConnection();
+            DbProviderFactory factory = Factory;
+            DbCommand cmd = factory.CreateCommand();
+            cmd.Connection = factory.CreateConnection();
             cmd.Connection.ConnectionString = Conn.ConnectionString;
             cmd.CommandText = strSQL;
             for (int intItem = 0; arrParams != null && intItem < arrParams.Length; intItem += 2)

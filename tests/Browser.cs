@@ -64,16 +64,19 @@ public class Browser
         return form;
     }
 
+    private string SelectBody(string name)
+    {
+        return Regex.Match(Html, "<select name=\"" + name + "\".*?</select>", RegexOptions.Singleline).Value;
+    }
+
     public List<string> Options(string name)
     {
-        string body = Regex.Match(Html, "<select name=\"" + name + "\".*?</select>", RegexOptions.Singleline).Value;
-        return Regex.Matches(body, "value=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+        return Regex.Matches(SelectBody(name), "value=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
     }
 
     public string Selected(string name)
     {
-        string body = Regex.Match(Html, "<select name=\"" + name + "\".*?</select>", RegexOptions.Singleline).Value;
-        Match m = Regex.Match(body, "selected=\"selected\" value=\"([^\"]*)\"");
+        Match m = Regex.Match(SelectBody(name), "selected=\"selected\" value=\"([^\"]*)\"");
         return m.Success ? m.Groups[1].Value : Options(name)[0];
     }
 
