@@ -505,7 +505,7 @@ namespace UI.ExtraFun1.Web
                     dt = bk.LoadDataSetRpt07
                         (
                         intDefYear                                                             //工作年度
-                          , intDefYear + "/01/01"                                                //起始日期
+                          , TBBDate.Text                                                         //起始日期
                           , TBEDate.Text                                                         //結束日期
                           , strOul                                                               //工作科目
                           , planYear                                                            //工作計畫
@@ -531,11 +531,10 @@ namespace UI.ExtraFun1.Web
                     {
                         strOul = "0251";
                     }
-                    // This report takes the end date first, and its start date uses the Western
-                    // year, whereas Report7 receives an unconverted year string.
+                    // This report takes the end date first.
                     dt = DB.CDCFun5.DAT.Report6.GetRpt06DT(
                            TBEDate.Text                                                         //結束日期
-                        , (intDefYear + 1911) + "/1/1"                                          //起始日期
+                        , TBBDate.Text                                                          //起始日期
                          , intDefYear                                                           //工作年度
                          , planYear                                                             //工作計畫
                          , DDLBgtDepName.SelectedValue

@@ -90,6 +90,8 @@ public class SiteTests
         Browser b;
         List<string[]> rows = PrintYear("?RptFlag=7&Mode=2", "獎補助", "受補助單位", out b, "A001", "A002", "A004");
         Assert.Equal("100000", rows[2][7]);
+        // 起始日期前的傳票不列出
+        Assert.Equal(new[] { "A002", "A004" }, WordNums(b.Post("TBBDate", y + "/3/1", "BtnPrint", "列印")));
 
         Assert.Equal(new[] { "A001" }, WordNums(b.Post("DDLOul", y + ":0401", "BtnPrint", "列印")));
         Assert.Equal(new[] { "A001", "A002" }, WordNums(b.Post("TBEDate", (y + 1911) + "/3/5", "BtnPrint", "列印")));
@@ -110,6 +112,7 @@ public class SiteTests
         Browser b;
         PrintYear("?RptFlag=6&Mode=2", "委託辦理", "受委辦單位", out b, "A003", "A005");
         Assert.Equal(new[] { "A003" }, WordNums(b.Post("TBEDate", y + "/4/1", "BtnPrint", "列印")));
+        Assert.Equal(new[] { "A005" }, WordNums(b.Post("TBBDate", y + "/5/1", "BtnPrint", "列印")));
     }
 
     [Fact]
