@@ -24,7 +24,7 @@ namespace UI.ExtraFun1.Web
         private int intDefYear; //系統預設年度
         private string strDefWorkDepCode; //系統預設的承辦單位代碼
         private string strDefUserName; //預設承辦人
-        private string strLogingUserName; //登入者
+        private string strLoginUserName; //登入者
 
         protected System.Web.UI.HtmlControls.HtmlForm form1;
         protected System.Web.UI.WebControls.TextBox TBBDate;
@@ -58,7 +58,7 @@ namespace UI.ExtraFun1.Web
             intDefYear = SessionManager.Default_Year.ToMyInteger();
             strDefWorkDepCode = SessionManager.Default_UnitNo;
             strDefUserName = SessionManager.Default_UserName;
-            strLogingUserName = SessionManager.Login_UserName;
+            strLoginUserName = SessionManager.Login_UserName;
            
             if (!IsPostBack)
             {
@@ -116,7 +116,7 @@ namespace UI.ExtraFun1.Web
         /// <summary>
         /// 複製GetPlan過來,尋找有沒有以前計畫存在DDL內
         /// </summary>
-        private void GetProviesPlan() {
+        private void GetPreviousPlan() {
 
             DataTable dt = null;
 
@@ -126,7 +126,7 @@ namespace UI.ExtraFun1.Web
             
 
             // The returned SQL text is only built here and is not executed in this method.
-            string strPlanCode = GetLastPlanCodeSQL(0,null,null,null,null,null,0,null,null,null,2,false, ":");
+            string strPlanSQL = GetLastPlanCodeSQL(0,null,null,null,null,null,0,null,null,null,2,false, ":");
             
             int intItem = 0;
             for (intItem=0;intItem<= dt.Rows.Count - 1;intItem++) {
@@ -153,7 +153,7 @@ namespace UI.ExtraFun1.Web
         {
             #region ---- 宣告變數 BeginFunction ----
             int intYear = 0;
-            string strCodeVer = "";
+            string strPlanCode = "";
             //加入條件:動工(0251稅)或採辦設備(04)
             string strWhere = null;
             #endregion ---- 宣告變數 EndFunction ----
@@ -173,26 +173,26 @@ namespace UI.ExtraFun1.Web
             if (!string.IsNullOrEmpty(DDLPlanName.SelectedValue))
             {
                 String[] arrData = DDLPlanName.SelectedValue.Split(':');
-                // UBound 1 means the split gave exactly two parts, a year and a code version. Any
+                // UBound 1 means the split gave exactly two parts, a year and a plan code. Any
                 // other shape falls back to the default year.
                 if (Information.UBound(arrData,1) == 1)
                 {
                     // If the year part is not numeric, intYear stays 0, and the lookup below
                     // handles that case.
                     Int32.TryParse(arrData[0].ToString(), out intYear);
-                    strCodeVer = arrData[1];
+                    strPlanCode = arrData[1];
                 }
                 else
                 {
                     intYear=intDefYear;
-                    strCodeVer = "";
+                    strPlanCode = "";
                 }
 
             }
             else
             {
                 intYear = intDefYear;
-                strCodeVer = "";
+                strPlanCode = "";
 
             }
             #endregion ---- 取值 EndFunction ----
@@ -202,7 +202,7 @@ namespace UI.ExtraFun1.Web
             // this colon and FindIdx below rebuilds it.
             DataTable dt2 = BaseCodeDT.GetDepPlanOutlayDT(
             " DISTINCT  LTRIM(STR(A.codCodeVer))+':'+A.oulOutlayCode as Code, A.oulOutlayCode+ '   '+ A.oulOutlayName as Name "
-                , intYear, null, strCodeVer, null, null, null, ":", true/*代表顯示全部科目*/, null, strWhere, null);
+                , intYear, null, strPlanCode, null, null, null, ":", true/*代表顯示全部科目*/, null, strWhere, null);
             #endregion ---- 選擇欄位 EndFunction ----
             ToolsFun.WebDDListFun.SetItems(ref DDLOul, ref dt2, "......", "", false, false);
 
