@@ -65,7 +65,7 @@ namespace UI.ExtraFun1.Web
                 //依參數選擇報表
                 ListItemCollection rptitems =DDLRptName.Items;
                 // The report type comes from the RptFlag page parameter rather than from the user.
-                DDLRptName.SelectedIndex = DDLTools.FindIndex(ref rptitems, objParamBox.Item("RptFlag").ToString(), false);
+                DDLRptName.SelectedIndex = DDLTools.FindIndex(ref rptitems, objParamBox.Item("RptFlag"), false);
 
                 //取系統預設年度及預設開始結束日期
                 TBBDate.Text = intDefYear.ToString() + "/01/01";
@@ -120,11 +120,6 @@ namespace UI.ExtraFun1.Web
 
             DataTable dt = null;
 
-            SqlConnection PlanCmd = null;
-
-            SqlTransaction PlanTran = null;
-            
-
             // The returned SQL text is only built here and is not executed in this method.
             string strPlanSQL = GetLastPlanCodeSQL(0,null,null,null,null,null,0,null,null,null,2,false, ":");
             
@@ -160,7 +155,7 @@ namespace UI.ExtraFun1.Web
             #region ---- 取值 BeginFunction ----
             // RptFlag 6 limits subjects to codes starting with 0251 and RptFlag 7 to codes
             // starting with 04. Any other flag leaves the subject list unrestricted.
-            switch (objParamBox.Item("RptFlag").ToString()) 
+            switch (objParamBox.Item("RptFlag")) 
             {
                 case"6":
                     strWhere =" And  A.oulOutlayCode Like '0251%' "; 
@@ -179,7 +174,7 @@ namespace UI.ExtraFun1.Web
                 {
                     // If the year part is not numeric, intYear stays 0, and the lookup below
                     // handles that case.
-                    Int32.TryParse(arrData[0].ToString(), out intYear);
+                    Int32.TryParse(arrData[0], out intYear);
                     strPlanCode = arrData[1];
                 }
                 else
@@ -473,7 +468,6 @@ namespace UI.ExtraFun1.Web
             }
             //分支預算編號
             string strOul = null;
-            string OulCode = null;
             
             strOul = DDLOul.SelectedValue;
             if (!String.IsNullOrEmpty(strOul) && strOul.IndexOf(":") > -1)
@@ -601,7 +595,7 @@ namespace UI.ExtraFun1.Web
 
                 // Only the first row carries the title, for example org name +
                 // "112年度1月至3月底獎補助明細表". The export template reads the title from that row.
-                dt.Rows[0]["ReportTitle"] = strOrgName.ToString()
+                dt.Rows[0]["ReportTitle"] = strOrgName
                     + intDefYear + "年度"
                     + intSMONTH
                     + "月至"
