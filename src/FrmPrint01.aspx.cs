@@ -494,9 +494,9 @@ namespace UI.ExtraFun1.Web
                     {
                         strOul = "04";
                     }
-                    Report7 bk = new Report7();
+                    Report7 objReport7 = new Report7();
 
-                    dt = bk.LoadDataSetRpt07
+                    dt = objReport7.LoadDataSetRpt07
                         (
                         intDefYear                                                             //工作年度
                           , TBBDate.Text                                                         //起始日期
